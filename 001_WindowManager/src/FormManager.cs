@@ -8,7 +8,7 @@ using System.Xml;
 using JallaVia;
 using DataReader;
 using Utils;
-using Utils.Enums;
+using static Utils.Enums;
 
 namespace WindowManager
 {
@@ -318,11 +318,11 @@ namespace WindowManager
                             // missing any of them throws instead of falling back.
                             virtualMeter.TrackValue = Int32.Parse(XmlUtils.GetAttribute(virtualItem, "TrackValue"));
                             virtualMeter.VirtualMeter.IsRandom = Boolean.Parse(XmlUtils.GetAttribute(virtualItem, "IsRandom"));
-                            // FreqMode and VoltageType fall back to Ambient and DC when the
+                            // FreqMode and VoltageType fall back to NotSet and DC when the
                             // attribute is absent, so older layouts without these attributes still
                             // load.
                             virtualMeter.VirtualMeter.FreqMode = (FreqModeEnum)Enum.Parse(typeof(FreqModeEnum),
-                                XmlUtils.GetAttribute(virtualItem, "FreqMode", FreqModeEnum.Ambient.ToString()));
+                                XmlUtils.GetAttribute(virtualItem, "FreqMode", FreqModeEnum.NotSet.ToString()));
                             virtualMeter.VirtualMeter.VoltageType = (VoltageTypeEnum)Enum.Parse(typeof(VoltageTypeEnum),
                                 XmlUtils.GetAttribute(virtualItem, "VoltageType", VoltageTypeEnum.DC.ToString()));
 
@@ -372,7 +372,7 @@ namespace WindowManager
                     gauge.Settings.Symbol = XmlUtils.GetAttribute(gaugeItem, "Symbol");
                     gauge.Settings.TickFrequency = Int32.Parse(XmlUtils.GetAttribute(gaugeItem, "TickFrequency", "1"));
                     gauge.Settings.GraphType = (GraphTypeEnum)Enum.Parse(typeof(GraphTypeEnum),
-                        XmlUtils.GetAttribute(gaugeItem, "GraphType", GraphTypeEnum.Bar.ToString()));
+                        XmlUtils.GetAttribute(gaugeItem, "GraphType", GraphTypeEnum.BAR_GRAPH.ToString()));
 
                     // Reload comes after every Settings value is assigned, and MdiParent and Show
                     // come after Reload, so the gauge appears already configured.

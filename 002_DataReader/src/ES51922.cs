@@ -108,8 +108,8 @@ namespace DataReader
             RangeMode = (RangeModeEnum)((b[10] & 2) != 0 ? 0 : 1);
 
             // Overload takes precedence over underload.
-            if ((b[7] & 1) != 0) Level = LevelEnum.OL;
-            else if ((b[9] & 8) != 0) Level = LevelEnum.UL;
+            if ((b[7] & 1) != 0) Level = LevelEnum.Overload;
+            else if ((b[9] & 8) != 0) Level = LevelEnum.Underload;
             else Level = LevelEnum.Normal;
 
  

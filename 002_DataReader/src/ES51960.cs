@@ -4,12 +4,6 @@
  * battery and level bits, and byte 8 carries AC and auto-range bits. The function and range bytes
  * together choose a factor that scales the digits into Value.
  */
-using DataReader.ContinuityConfig;
-using DataReader.DiodeConfig;
-using DataReader.FrequencyConfig;
-using DataReader.ResistanceConfig;
-using DataReader.Temperature;
-using DataReader.VoltageConfig;
 using System;
 using System.Text;
 using JallaVia;
@@ -49,8 +43,8 @@ namespace DataReader
             RawValue = Value;
             VoltageType = flags.GetBit(3) ? VoltageTypeEnum.AC : VoltageTypeEnum.DC;
             RangeMode = flags.GetBit(2) ? RangeModeEnum.Auto : RangeModeEnum.Manual;
-            // Either of the two low bits of byte 6 sets Level to Warn.
-            Level = bt6.GetBit(0) || bt6.GetBit(1) ? LevelEnum.Warn : LevelEnum.Clear;
+            // Either of the two low bits of byte 6 sets Level to Overload.
+            Level = bt6.GetBit(0) || bt6.GetBit(1) ? LevelEnum.Overload : LevelEnum.Normal;
             FreqMode = FreqModeEnum.Frequency;
 
             double div = 1;

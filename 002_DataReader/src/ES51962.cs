@@ -5,12 +5,6 @@
  * temperature. Bit 3 of byte 6 is reused: in the frequency function it switches to RPM, and in
  * temperature it picks Celsius over Fahrenheit.
  */
-using DataReader.ContinuityConfig;
-using DataReader.DiodeConfig;
-using DataReader.FrequencyConfig;
-using DataReader.ResistanceConfig;
-using DataReader.Temperature;
-using DataReader.VoltageConfig;
 using System;
 using System.Text;
 using JallaVia;
@@ -50,7 +44,7 @@ namespace DataReader
             RawValue = Value;
             VoltageType = flags.GetBit(3) ? VoltageTypeEnum.AC : VoltageTypeEnum.DC;
             RangeMode = flags.GetBit(1) ? RangeModeEnum.Auto : RangeModeEnum.Manual;
-            Level = bt6.GetBit(0) ? LevelEnum.Warn : LevelEnum.Clear;
+            Level = bt6.GetBit(0) ? LevelEnum.Overload : LevelEnum.Normal;
             FreqMode = FreqModeEnum.Frequency;
             double div = 1;
 

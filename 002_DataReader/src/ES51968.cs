@@ -43,7 +43,7 @@ namespace DataReader
             VoltageType = StatusFlag2.GetBit(3) == true ? VoltageTypeEnum.AC : VoltageTypeEnum.DC;
 
             //set hi/low
-            Level = StatusFlag3.GetBit(3) == true ? LevelEnum.Low : LevelEnum.Hi;
+            Level = StatusFlag3.GetBit(3) == true ? LevelEnum.Overload : LevelEnum.Normal;
 
             //battery warning
             IsBatteryWarn = StatusFlag1.GetBit(2);

@@ -46,7 +46,7 @@ namespace DataReader
             RangeMode = ModeLSB.GetBit(1) ? RangeModeEnum.Auto : RangeModeEnum.Manual;
 
             //set hi/low
-            Level = StatusFlag1.GetBit(0) == true ? LevelEnum.Low : LevelEnum.Hi;
+            Level = StatusFlag1.GetBit(0) == true ? LevelEnum.Overload : LevelEnum.Normal;
 
             // FreqMode is reset to Frequency on every packet, whatever function follows.
             this.FreqMode = FreqModeEnum.Frequency; //init default Hz

@@ -42,7 +42,7 @@ namespace DataReader
             RangeMode = ModeLSB.GetBit(1) ? RangeModeEnum.Auto : RangeModeEnum.Manual;
 
             //set hi/low
-            Level = StatusFlag1.GetBit(0) == true ? LevelEnum.Low : LevelEnum.Hi;
+            Level = StatusFlag1.GetBit(0) == true ? LevelEnum.Overload : LevelEnum.Normal;
 
             //set peak
             if (StatusFlag2.GetBit(1) == true) Peak = PeakEnum.Min;

@@ -175,7 +175,7 @@ namespace DataReader
                     // Table index 10 marks overload; the remaining digits are ignored and the
                     // value is later forced to 0. Index 11 matches neither branch and adds no
                     // digit.
-                    Level = LevelEnum.OL;
+                    Level = LevelEnum.Overload;
                     break;
                 }
             }
@@ -227,7 +227,7 @@ namespace DataReader
             IsHold = Common.GetBit(data[11], 0);
             IsRelativeMode = Common.GetBit(data[11], 1);
 
-            VoltageType = Common.GetBit(data[0], 3) ? VoltageTypeEnum.DCV : VoltageTypeEnum.ACV;
+            VoltageType = Common.GetBit(data[0], 3) ? VoltageTypeEnum.DC : VoltageTypeEnum.AC;
             RangeMode = Common.GetBit(data[0], 1) ? RangeModeEnum.Manual : RangeModeEnum.Auto;
 
             IsBatteryWarn = Common.GetBit(data[12], 0);
@@ -259,10 +259,10 @@ namespace DataReader
             else
             {
                 Mode = ModeEnum.Temperature;
-                TempMode = TempModeEnum.Celcius;
+                TempMode = TempModeEnum.Celsius;
             }
 
-            if (Level == LevelEnum.OL)
+            if (Level == LevelEnum.Overload)
             {
                 dResult = 0;
             }

@@ -150,7 +150,7 @@ namespace DataReader
                     val = vInt;
                 }
                 else
-                    Level = LevelEnum.OL;
+                    Level = LevelEnum.Overload;
 
                 // Byte 6 places the decimal point; '0' or an unlisted code leaves the count
                 // unscaled. Example: digits "1234" with '2' give 12.34.
@@ -210,7 +210,7 @@ namespace DataReader
                 {
                     Mode = ModeEnum.Temperature;
                     if(JallaVia.Common.GetBit(b9, 1))
-                        TempMode = TempModeEnum.Celcius;
+                        TempMode = TempModeEnum.Celsius;
                     else if (JallaVia.Common.GetBit(b9, 0))
                         TempMode = TempModeEnum.Fahrenheit;
                 }

@@ -168,7 +168,7 @@ namespace DataReader
 			RangeMode = Common.GetBit(flag10, 1) ? RangeModeEnum.Auto : RangeModeEnum.Manual;
 			VoltageType = Common.GetBit(flag10, 3) ? VoltageTypeEnum.DC : VoltageTypeEnum.AC;
 
-			Level = Common.GetBit(flag11, 3) ? LevelEnum.Normal : LevelEnum.Low;
+			Level = Common.GetBit(flag11, 3) ? LevelEnum.Normal : LevelEnum.Overload;
 			IsBatteryWarn = Common.GetBit(flag3, 2);
 
 			// Bit 0 of the byte at index 12 negates the reading before scaling.
@@ -279,7 +279,7 @@ namespace DataReader
 					break;
 				case 52:	// Temp mode 
 					Mode = ModeEnum.Temperature;
-					TempMode = Common.GetBit(flag3, 3) ? TempModeEnum.C : TempModeEnum.F;
+					TempMode = Common.GetBit(flag3, 3) ? TempModeEnum.Celsius : TempModeEnum.Fahrenheit;
 					break;
 				case 62:
 					break;

@@ -433,7 +433,7 @@ namespace JallaVia
 		/// Convert to Fahrenheit
 		/// </summary>
 		/// <param name="c">Celsius</param>
-		public static double ConvertCelsiusToFahrenheit(double c)
+		public static double ConvertCelsiusToFahrenheit(this double c)
 		{
 			// 100 Celsius gives 212 Fahrenheit.
 			return (1.8 * c) + 32d;
@@ -472,7 +472,7 @@ namespace JallaVia
 			return (x - in_min) * (out_max - out_min) / (in_max - in_min) + out_min;
 		}		
 		
-		public static T[] SubArray<T>(T[] data, int index, int length)
+		public static T[] SubArray<T>(this T[] data, int index, int length)
 		{
 			T[] result = new T[length];
 			// Array.Copy throws when index plus length runs past the end of data.

@@ -151,9 +151,9 @@ namespace Utils
             [System.ComponentModel.Description("Smoothed")]
             SMOOTHED,
             [System.ComponentModel.Description("Min. Value")]
-            MIN,
+            MINIMUM,
             [System.ComponentModel.Description("Max. Value")]
-            MAX,
+            MAXIMUM,
             [System.ComponentModel.Description("Delta")]
             DELTA
         }

@@ -216,10 +216,9 @@ namespace Meters
                 // empty string.
                 switch (Mode)
                 {
-                    case ModeEnum.VDC:
-                    case ModeEnum.VAC:
+                    case ModeEnum.Voltage:
                         return _lastVoltageType.ToString();
-                    case ModeEnum.Temp:
+                    case ModeEnum.Temperature:
                         return _lastTemperatureType.ToString();
                 }
                 return string.Empty;
@@ -454,17 +453,17 @@ namespace Meters
         {
             switch (valueType)
             {
-                case Utils.Enums.ValueTypeEnum.Delta:
+                case Utils.Enums.ValueTypeEnum.DELTA:
                     return Delta;
-                case Utils.Enums.ValueTypeEnum.Min:
+                case Utils.Enums.ValueTypeEnum.MINIMUM:
                     return Min;
-                case Utils.Enums.ValueTypeEnum.Smoothed:
+                case Utils.Enums.ValueTypeEnum.SMOOTHED:
                     return Smoothed;
-                case Utils.Enums.ValueTypeEnum.Average:
+                case Utils.Enums.ValueTypeEnum.AVERAGE:
                     return Average;
-                case Utils.Enums.ValueTypeEnum.Raw:
+                case Utils.Enums.ValueTypeEnum.VALUE:
                     return Value;
-                case Utils.Enums.ValueTypeEnum.Max:
+                case Utils.Enums.ValueTypeEnum.MAXIMUM:
                     return Max;                    
                 default:
                     // Min and Max may also be null, before any normal reading or after a reset.

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using DataReader;
 using Meters;
 using Utils;
-using Utils.Enums;
+using static Utils.Enums;
 
 namespace Gauges
 {
@@ -118,9 +118,9 @@ namespace Gauges
             // Overload and underload are sent as double.MaxValue and double.MinValue. UpdateGauge
             // recognises them by exact equality, so a genuine reading of either value also shows
             // as overload or underload.
-            if (meter.Level == LevelEnum.OVERLOAD)
+            if (meter.Level == LevelEnum.Overload)
                 UpdateGauge(double.MaxValue, null);
-            else if (meter.Level == LevelEnum.UNDERLOAD)
+            else if (meter.Level == LevelEnum.Underload)
                 UpdateGauge(double.MinValue, null);
             else
             {
@@ -158,9 +158,9 @@ namespace Gauges
                 Reset();
                 _m2Mode = meter.Mode;
             }
-            if (meter.Level == LevelEnum.OVERLOAD)
+            if (meter.Level == LevelEnum.Overload)
                 UpdateGauge(null, double.MaxValue);
-            else if (meter.Level == LevelEnum.UNDERLOAD)
+            else if (meter.Level == LevelEnum.Underload)
                 UpdateGauge(null, double.MinValue);
             else
             {
