@@ -205,6 +205,7 @@ namespace DataReader
                 else if (JallaVia.Common.GetBit(b9, 1)) 
                 {
                     Mode = ModeEnum.Temperature; 
+                    TempMode = TempModeEnum.Celsius;
                 }
                 else if (JallaVia.Common.GetBit(b9, 0))
                 {

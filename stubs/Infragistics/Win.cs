@@ -46,7 +46,11 @@ namespace Infragistics.Win.Misc
 
     public class UltraLabel : Label { }
 
-    public class UltraGroupBox : GroupBox { }
+    public class UltraGroupBox : GroupBox, ISupportInitialize
+    {
+        public void BeginInit() { }
+        public void EndInit() { }
+    }
 }
 
 namespace Infragistics.Win.UltraWinEditors
