@@ -12,6 +12,13 @@ namespace MeterReader.Tests
 {
     public class DecoderTests
     {
+        /// <summary>The meter windows marshal to the thread that made them, so the test pumps its messages.</summary>
+        internal static void Pump(int ms)
+        {
+            var sw = Stopwatch.StartNew();
+            while (sw.ElapsedMilliseconds < ms) { System.Windows.Forms.Application.DoEvents(); Thread.Sleep(10); }
+        }
+
         internal static string Bytes(params int[] b)
         {
             return Encoding.GetEncoding("iso-8859-1").GetString(b.Select(x => (byte)x).ToArray());
@@ -115,7 +122,7 @@ namespace MeterReader.Tests
             int updates = 0;
             meter.OnUpdateReceived += s => updates++;
             meter.Open();
-            Thread.Sleep(1300);
+            Pump(1300);
             meter.Close();
             Assert.InRange(updates, 2, 3);
             Assert.InRange(meter.Value, 5, 6);
