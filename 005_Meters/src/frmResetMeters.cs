@@ -163,11 +163,14 @@ namespace Meters
         }
 
         /// <summary>
-        /// Stops the timer so that no tick updates the grid while the form is closing.
+        /// Stops the timer and the meter list events so that nothing updates the grid once the
+        /// form is closing.
         /// </summary>
         private void frmResetMeters_FormClosing(object sender, FormClosingEventArgs e)
         {
             timer1.Enabled = false;
+            MeterManager.OnMeterAddedEvent -= MeterManager_OnMeterAddedEvent;
+            MeterManager.OnMeterDeletedEvent -= MeterManager_OnMeterDeletedEvent;
         }
     }
 }
