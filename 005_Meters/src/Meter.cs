@@ -16,8 +16,8 @@ namespace Meters
     {
         #region class variables
         /// <summary>
-        /// A new 10-character key is made per instance; UpdateKey replaces it so the wrapper and
-        /// its driver share one key.
+        /// A new 10-character key is made per instance and given to each driver; UpdateKey replaces
+        /// it so the wrapper and its driver share one key.
         /// </summary>
         private string _uniqueKey = Common.GenerateKey(10);
         private int _smoothSamples = 1; //by default no smothing
@@ -256,6 +256,7 @@ namespace Meters
             this.Name = Name;
             _meter = DataReader.SupportedModel.GetMeter(Model, ComPort, Baud);
             _meter.SetName(Name);
+            _meter.Key = _uniqueKey;
         }
 
         public Meter(string Model, int VID, int PID, string Name)
@@ -273,6 +274,7 @@ namespace Meters
             this.ComPort = "USB";
             _meter = DataReader.SupportedModel.GetMeter(Model, VID, PID);
             _meter.SetName(Name);
+            _meter.Key = _uniqueKey;
         }
 
         /// <summary>
@@ -488,6 +490,7 @@ namespace Meters
             else
                 _meter = DataReader.SupportedModel.GetMeter(Model, ComPort, Baud);
             _meter.SetName(Name);
+            _meter.Key = _uniqueKey;
             if (isStarted) Start();
         }
         #endregion

@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using Meters;
+using Triggers;
+using Utils;
+using Xunit;
+using static MeterReader.Tests.TestApp;
+using Mode = Triggers.TriggerCondition.ModeEnum;
+
+namespace MeterReader.Tests
+{
+    public class TriggerTests
+    {
+        [Fact]
+        public void ConditionModesCompareTheMeterValue()
+        {
+            Meter m = DebugMeter("conditions");
+            var modes = new[] { Mode.EQUAL, Mode.EQUAL_OR_GREATER, Mode.EQUAL_OR_LESS, Mode.GREATER, Mode.LESS, Mode.IN_RANGE, Mode.OUT_RANGE, Mode.RISING, Mode.FALLING, Mode.DELTA, Mode.DELTA };
+            var conditions = modes.Select(x => new TriggerCondition { MeterKey = m.Key, Mode = x, Value = 11, Min = 10, Max = 12 }).ToArray();
+            conditions[9].Value = 1.1;
+            conditions[10].Value = 0.5;
+            conditions[10].DeltaMode = TriggerCondition.DeltaModeEnum.VALUE;
+            // One letter per condition above: T trips, F does not; readings 10, 12 then 11.
+            var expected = new[] { "FFTFTTTTFFF", "FTFTFTTTFTF", "TTTFFTFFTFT" };
+            var frames = new[] { "1000", "1200", "1100" };
+            for (int i = 0; i < frames.Length; i++)
+            {
+                Feed(m, Frame(frames[i]));
+                Assert.Equal(expected[i], new string(conditions.Select(c => c.IsTriggered(m).Value ? 'T' : 'F').ToArray()));
+            }
+            Assert.Null(new TriggerCondition { MeterKey = "other" }.IsTriggered(m));
+            DeleteMeters();
+        }
+
+        [Fact]
+        public void TriggerTripsAndResetsItsAlerts()
+        {
+            var main = Main;
+            Meter m = DebugMeter("trip");
+            var t = new Trigger { Name = "hot", Enabled = true };
+            t.AddCondition(new TriggerCondition { MeterKey = m.Key, Mode = Mode.GREATER, Value = 11 });
+            t.AddAlert(new TriggerAlert { Mode = TriggerAlert.ModeEnum.VISUAL, AlertColor = Color.Yellow, CustomMessage = "too hot" });
+            t.AddAlert(new TriggerAlert { Mode = TriggerAlert.ModeEnum.LOG });
+            TriggerManager.Add(t);
+            var log = new List<string>();
+            Global.LogEvent onLog = (s, message) => log.Add(message);
+            Global.Instance.OnLogEvent += onLog;
+
+            Feed(m, Frame("1200"));
+            DecoderTests.Pump(200);
+            Assert.Equal(Color.Yellow, frmAlert.Open.Single().BackColor);
+            Assert.Contains(log, l => l.StartsWith("hot: trip Value is greater than 11"));
+
+            Feed(m, Frame("1000"));
+            DecoderTests.Pump(200);
+            Assert.Empty(frmAlert.Open);
+
+            Global.Instance.OnLogEvent -= onLog;
+            TriggerManager.Delete(t);
+            DeleteMeters();
+        }
+    }
+}
