@@ -1,4 +1,6 @@
 using System.Data;
+using System.Linq;
+using System.Windows.Forms;
 using Gauges;
 using Infragistics.UltraChart.Resources.Appearance;
 using Meters;
@@ -32,6 +34,30 @@ namespace MeterReader.Tests
             Assert.Equal("DIV ZERO", gauge.DisplayText);
             Feed(m1, Frame("9999", level: '0'));
             Assert.Equal("OVERLOAD", gauge.DisplayText);
+            Global.Instance.Closing = true;
+            gauge.Close();
+            Global.Instance.Closing = false;
+            DeleteMeters();
+        }
+
+        [Fact]
+        public void OptionsDialogBindsTheChosenMeter()
+        {
+            Meter m = DebugMeter("chosen");
+            Gauge gauge = GaugeManager.GetGauge(GaugeTypeEnum.ANALOG);
+            gauge.Show();
+            gauge.BeginInvoke(new MethodInvoker(() =>
+            {
+                var options = Application.OpenForms.OfType<frmGaugeOptions>().Single();
+                Field<ComboBox>(options, "cboMeter1").SelectedValue = m.Key;
+                Field<ComboBox>(options, "cboValueType1").SelectedItem = Utils.Enums.ValueTypeEnum.MAXIMUM;
+                options.AcceptButton.PerformClick();
+            }));
+            gauge.ShowOptions();
+            Assert.Equal("ANALOG chosen MAXIMUM", gauge.Text);
+            Feed(m, Frame("0300"));
+            Feed(m, Frame("0200"));
+            Assert.Equal(3, gauge.Value.Value, 6);
             Global.Instance.Closing = true;
             gauge.Close();
             Global.Instance.Closing = false;

@@ -106,7 +106,8 @@ namespace Gauges
         private void ShowRow(Control control, bool visible)
         {
             control.Visible = visible;
-            layout.GetControlFromPosition(0, layout.GetRow(control)).Visible = visible;
+            // Each row's label was added just before its control.
+            layout.Controls[layout.Controls.GetChildIndex(control) - 1].Visible = visible;
         }
 
         private static ComboBox MeterList()
