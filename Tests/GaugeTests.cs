@@ -34,10 +34,7 @@ namespace MeterReader.Tests
             Assert.Equal("DIV ZERO", gauge.DisplayText);
             Feed(m1, Frame("9999", level: '0'));
             Assert.Equal("OVERLOAD", gauge.DisplayText);
-            Global.Instance.Closing = true;
-            gauge.Close();
-            Global.Instance.Closing = false;
-            DeleteMeters();
+            CloseAll();
         }
 
         [Fact]
@@ -58,10 +55,7 @@ namespace MeterReader.Tests
             Feed(m, Frame("0300"));
             Feed(m, Frame("0200"));
             Assert.Equal(3, gauge.Value.Value, 6);
-            Global.Instance.Closing = true;
-            gauge.Close();
-            Global.Instance.Closing = false;
-            DeleteMeters();
+            CloseAll();
         }
 
         [Fact]
@@ -89,11 +83,7 @@ namespace MeterReader.Tests
 
             var series = (NumericSeries)Field<Infragistics.Win.UltraWinChart.UltraChart>(graph, "uc1").Series[0];
             Assert.Equal(2, ((DataTable)series.Data.DataSource).Rows.Count);
-            Global.Instance.Closing = true;
-            analog.Close();
-            graph.Close();
-            Global.Instance.Closing = false;
-            DeleteMeters();
+            CloseAll();
         }
     }
 }

@@ -67,6 +67,16 @@ namespace MeterReader.Tests
             Click(form, "btnSendUpdate");
         }
 
+        /// <summary>Closes every window without the questions a user's close asks, then drops the meters.</summary>
+        internal static void CloseAll()
+        {
+            Main.Show();
+            Utils.Global.Instance.Closing = true;
+            FormManager.CloseAll();
+            Utils.Global.Instance.Closing = false;
+            DeleteMeters();
+        }
+
         internal static void DeleteMeters()
         {
             foreach (Meter m in MeterManager.List()) MeterManager.Delete(m.Key);

@@ -119,10 +119,7 @@ namespace MeterReader.Tests
             Assert.Equal(bench.Key, TriggerManager.Triggers.Single().Conditions.Single().MeterKey);
 
             TriggerManager.Clear();
-            Global.Instance.Closing = true;
-            FormManager.CloseAll();
-            Global.Instance.Closing = false;
-            DeleteMeters();
+            CloseAll();
         }
     }
 }
