@@ -270,10 +270,14 @@ namespace Infragistics.Win.UltraWinChart
                     var context = new Hashtable { { "DATA_VALUE", v }, { "SERIES_LABEL", series.Label ?? "" } };
                     g.DrawString(Label(Axis.Y.Labels.ItemFormatString, context, v.ToString("0.##")), font, text, 2, y - 6);
                 }
-                for (int i = 0; i < points.Count; i += Math.Max(1, points.Count / 8))
+                // Labels are spaced by the width of the first one, so they never overlap.
+                int every = 1;
+                for (int i = 0; i < points.Count; i += every)
                 {
                     var context = new Hashtable { { "ITEM_LABEL", points[i].Key }, { "DATA_VALUE", points[i].Value } };
-                    g.DrawString(Label(Axis.X.Labels.ItemFormatString, context, points[i].Key), font, text, pts[i].X - 20, plot.Bottom + 4);
+                    string label = Label(Axis.X.Labels.ItemFormatString, context, points[i].Key);
+                    if (i == 0) every = Math.Max(1, (int)Math.Ceiling((g.MeasureString(label, font).Width + 6) / step));
+                    g.DrawString(label, font, text, pts[i].X - 20, plot.Bottom + 4);
                 }
                 if (pts.Length == 1) { g.FillEllipse(brush, pts[0].X - 3, pts[0].Y - 3, 6, 6); return; }
                 switch (ChartType)
