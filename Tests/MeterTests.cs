@@ -52,6 +52,25 @@ namespace MeterReader.Tests
         }
 
         [Fact]
+        public void StartMetersGoesOnPastAMeterThatFailsToOpen()
+        {
+            var main = Main;
+            var log = new System.Collections.Generic.List<string>();
+            Utils.Global.LogEvent onLog = (s, message) => log.Add(message);
+            Utils.Global.Instance.OnLogEvent += onLog;
+            var noPort = new Meter("Uni-T UT70B", "", 0, "NoPort");
+            MeterManager.Add(noPort);
+            var debug = new Meter("Debug Reader", "", 0, "Dbg");
+            MeterManager.Add(debug);
+            ((ToolStripMenuItem)main.MainMenuStrip.Items[1]).DropDownItems[1].PerformClick();
+            Assert.False(noPort.IsRunning);
+            Assert.True(debug.IsRunning);
+            Assert.Contains(log, l => l.StartsWith("Error: NoPort:Com Port or Baud Rate not set"));
+            Utils.Global.Instance.OnLogEvent -= onLog;
+            CloseAll();
+        }
+
+        [Fact]
         public void MetersAreAddedEditedAndDeleted()
         {
             Meter added = null, deleted = null;

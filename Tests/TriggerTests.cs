@@ -37,20 +37,28 @@ namespace MeterReader.Tests
         public void TriggerTripsAndResetsItsAlerts()
         {
             var main = Main;
-            Meter m = DebugMeter("trip");
+            Meter m = DebugMeter("trip"), other = DebugMeter("other");
             var t = new Trigger { Name = "hot", Enabled = true };
             t.AddCondition(new TriggerCondition { MeterKey = m.Key, Mode = Mode.GREATER, Value = 11 });
-            t.AddAlert(new TriggerAlert { Mode = TriggerAlert.ModeEnum.VISUAL, AlertColor = Color.Yellow, CustomMessage = "too hot" });
+            t.AddAlert(new TriggerAlert { Mode = TriggerAlert.ModeEnum.VISUAL, AlertColor = Color.Yellow });
             t.AddAlert(new TriggerAlert { Mode = TriggerAlert.ModeEnum.LOG });
+            // No Sounds folder here: the sound's error is logged and its popup still shows.
+            t.AddAlert(new TriggerAlert { Mode = TriggerAlert.ModeEnum.AUDIO_VISUAL, AlertColor = Color.Red, CustomMessage = "too hot", SoundFile = "beep.wav", Loop = true });
             TriggerManager.Add(t);
             var log = new List<string>();
             Global.LogEvent onLog = (s, message) => log.Add(message);
             Global.Instance.OnLogEvent += onLog;
+            // Another meter's reading, which clears TriggerMessage, comes before the window thread shows the trip.
+            TriggerManager.TriggerTrip otherReads = (s, x) => Feed(other, Frame("0500"));
+            TriggerManager.OnTriggerTrip += otherReads;
 
             Feed(m, Frame("1200"));
             DecoderTests.Pump(200);
-            Assert.Equal(Color.Yellow, frmAlert.Open.Single().BackColor);
+            TriggerManager.OnTriggerTrip -= otherReads;
+            Assert.Equal(new[] { "trip Value is greater than 11", "too hot" }, frmAlert.Open.Select(p => p.Controls[0].Text.Trim()));
+            Assert.Equal(Color.Yellow, frmAlert.Open[0].BackColor);
             Assert.Contains(log, l => l.StartsWith("hot: trip Value is greater than 11"));
+            Assert.Contains(log, l => l.StartsWith("Error: beep.wav:"));
 
             Feed(m, Frame("1000"));
             DecoderTests.Pump(200);

@@ -22,7 +22,7 @@ namespace WindowManager
             Global.Instance.MDIParent = this;
             FormManager.Init();
             TriggerManager.Init();
-            TriggerManager.OnTriggerTrip += (s, t) => BeginInvoke(new Action(() => frmAlert.Trip(t)));
+            TriggerManager.OnTriggerTrip += (s, t) => { string message = t.TriggerMessage; BeginInvoke(new Action(() => frmAlert.Trip(t, message))); };
             TriggerManager.OnTriggerReset += (s, t) => BeginInvoke(new Action(() => frmAlert.Reset(t)));
 
             MainMenuStrip = new MenuStrip();
@@ -32,7 +32,11 @@ namespace WindowManager
                 new ToolStripMenuItem("E&xit", null, (s, e) => Close())));
             MainMenuStrip.Items.Add(new ToolStripMenuItem("&Meters", null,
                 new ToolStripMenuItem("&Meters...", null, (s, e) => new frmMeters().ShowDialog(this)),
-                new ToolStripMenuItem("S&tart Meters", null, (s, e) => { foreach (Meter m in MeterManager.List()) m.Start(); }),
+                new ToolStripMenuItem("S&tart Meters", null, (s, e) =>
+                {
+                    // A meter that fails to open has logged its error through OnErrorEvent; the rest still start.
+                    foreach (Meter m in MeterManager.List()) try { m.Start(); } catch (ApplicationException) { }
+                }),
                 new ToolStripMenuItem("St&op Meters", null, (s, e) => { foreach (Meter m in MeterManager.List()) m.Stop(); }),
                 new ToolStripMenuItem("&Reset Meters", null, (s, e) => new frmResetMeters { MdiParent = this }.Show())));
             MainMenuStrip.Items.Add(new ToolStripMenuItem("&Gauges", null,

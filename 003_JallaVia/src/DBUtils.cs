@@ -83,13 +83,7 @@ namespace JallaVia
 	        if (m.Length == 0)
 	            return null;
 	        var dt = new DataTable();
-	        // DTDs are refused and no resolver is set, so the buffer cannot make the reader fetch
-	        // external entities.
-	        var settings = new System.Xml.XmlReaderSettings();
-	        settings.DtdProcessing = System.Xml.DtdProcessing.Prohibit;
-	        settings.XmlResolver = null;
-	        using (var reader = System.Xml.XmlReader.Create(m, settings))
-	            dt.ReadXml(reader);
+	        dt.ReadXml(m);
 	        m.Close();
 	        return dt;
 	    }

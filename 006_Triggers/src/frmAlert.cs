@@ -20,20 +20,21 @@ namespace Triggers
 
         public Trigger Trigger { get; private set; }
 
-        private frmAlert(Trigger trigger, TriggerAlert alert)
+        private frmAlert(Trigger trigger, TriggerAlert alert, string message)
         {
             Trigger = trigger;
             Text = trigger.Name;
             BackColor = alert.AlertColor;
             Size = new Size(300, 150);
             TopMost = true;
-            string message = string.IsNullOrWhiteSpace(alert.CustomMessage) ? trigger.TriggerMessage : alert.CustomMessage;
             Controls.Add(new Label { Text = message, Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleCenter, ForeColor = JallaVia.Common.ContrastColor(alert.AlertColor) });
             if (alert.Mode == TriggerAlert.ModeEnum.AUDIO_VISUAL && !string.IsNullOrEmpty(alert.SoundFile))
             {
                 _player = new SoundPlayer(Path.Combine(Constants.SOUND_PATH, alert.SoundFile));
                 try
                 {
+                    // Mono's Play loads the file on a thread of its own, out of this catch's reach.
+                    _player.Load();
                     if (alert.Loop) _player.PlayLooping(); else _player.Play();
                 }
                 catch (System.Exception ex)
@@ -50,16 +51,20 @@ namespace Triggers
 
         public static frmAlert[] Open { get { return _open.ToArray(); } }
 
-        /// <summary>Runs on the UI thread.</summary>
-        public static void Trip(Trigger trigger)
+        /// <summary>
+        /// Runs on the UI thread, with the trigger's message as it was when it tripped (the next
+        /// reading of any meter clears TriggerMessage).
+        /// </summary>
+        public static void Trip(Trigger trigger, string triggerMessage)
         {
             foreach (TriggerAlert alert in trigger.Alerts)
             {
+                string message = string.IsNullOrWhiteSpace(alert.CustomMessage) ? triggerMessage : alert.CustomMessage;
                 if (alert.Mode == TriggerAlert.ModeEnum.LOG)
-                    Global.Instance.AddLog(string.Format("{0}: {1}", trigger.Name, string.IsNullOrWhiteSpace(alert.CustomMessage) ? trigger.TriggerMessage : alert.CustomMessage));
+                    Global.Instance.AddLog(string.Format("{0}: {1}", trigger.Name, message));
                 else
                 {
-                    var popup = new frmAlert(trigger, alert);
+                    var popup = new frmAlert(trigger, alert, message);
                     _open.Add(popup);
                     popup.Show();
                 }
