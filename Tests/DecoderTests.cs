@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using DataReader;
@@ -25,7 +26,7 @@ namespace MeterReader.Tests
         }
 
         // Digits 1,2,3,4 in LCD segments, the decimal point before the 3rd digit, DC, volt flag.
-        static readonly string FS9721Frame = Bytes(0x18, 0x20, 0x35, 0x45, 0x5B, 0x69, 0x7F, 0x82, 0x97, 0xA0, 0xB0, 0xC0, 0xD4, 0xE0);
+        static readonly string FS9721Frame = Bytes(0x14, 0x20, 0x35, 0x45, 0x5B, 0x69, 0x7F, 0x82, 0x97, 0xA0, 0xB0, 0xC0, 0xD4, 0xE0);
 
         [Theory]
         [InlineData("Uni-T UT61E", "112345;00080\r\n", 12.345)]
@@ -47,6 +48,23 @@ namespace MeterReader.Tests
             Assert.Equal(VoltageTypeEnum.DC, meter.VoltageType);
             Assert.Equal(LevelEnum.Normal, meter.Level);
             Assert.Equal(model, meter.Model);
+        }
+
+        [Theory]
+        [InlineData("Amprobe 34XR-A", "01234?000\n", ModeEnum.Current, 1.234)]
+        [InlineData("Uni-T UT70B", "01234?000\n", ModeEnum.Current, 1.234)]
+        [InlineData("Mastech MS8250C", "0012340000=0000\r\n", ModeEnum.Current, 1.234e-6)]
+        [InlineData("Mastech MS8250C", "3012340000200000\r\n", ModeEnum.Frequency, 12340)]
+        [InlineData("Mastech MS8250C II", "1012340000=0080\r\n", ModeEnum.Current, 1.234e-5)]
+        [InlineData("Mastech MS8250C II", "301234000020080\r\n", ModeEnum.Frequency, 12340)]
+        [InlineData("ISO-TECH IDM 98II", "012342800\r\n", ModeEnum.RPM, 12340)]
+        public void EachDecoderReadsItsModeAndScale(string model, string frame, ModeEnum mode, double value)
+        {
+            DMMBase meter = SupportedModel.GetMeter(model, "COM1", 2400);
+            meter.UpdateValue(frame);
+            Assert.Equal(mode, meter.Mode);
+            Assert.Equal(value, meter.Value, 9);
+            if (mode == ModeEnum.Frequency) Assert.Equal(FreqModeEnum.Frequency, meter.FreqMode);
         }
 
         [Fact]
@@ -94,6 +112,9 @@ namespace MeterReader.Tests
             Assert.Equal(LevelEnum.Overload, ut61c.Level);
 
             var dt4000 = SupportedModel.GetMeter("Digitek DT-4000ZC", "COM1", 2400);
+            dt4000.UpdateValue("\u001A" + FS9721Frame.Substring(1));
+            Assert.Equal(VoltageTypeEnum.AC, dt4000.VoltageType);
+            Assert.Equal(RangeModeEnum.Auto, dt4000.RangeMode);
             Assert.Throws<ApplicationException>(() => dt4000.UpdateValue(FS9721Frame.Substring(1) + "\u0010"));
         }
 
@@ -149,12 +170,26 @@ namespace MeterReader.Tests
                 Assert.True(updated.WaitOne(5000));
                 meter.Stop();
                 Assert.Equal(12.345, meter.Value, 6);
+                // Once the feed is gone, Test no longer answers with the frame of the last open.
+                Process.Start("pkill", "-f " + port).WaitForExit();
+                Assert.False(TestApp.Field<DMMBase>(meter, "_meter").Test());
                 meter.Dispose();
             }
             finally
             {
                 Process.Start("pkill", "-f " + port).WaitForExit();
             }
+        }
+
+        /// <summary>The USB adapter hands on a frame a byte or a few at a time, from any point of it.</summary>
+        [Fact]
+        public void UsbReportsAreGatheredIntoFrames()
+        {
+            DMMBase meter = SupportedModel.GetMeter("Uni-T UT61E", 0x1A86, 0xE008);
+            MethodInfo received = typeof(DMMBase).GetMethod("_usb_DataReceived", BindingFlags.NonPublic | BindingFlags.Instance);
+            foreach (byte b in Encoding.ASCII.GetBytes("0\r\n112345;00080\r\n"))
+                received.Invoke(meter, new object[] { new byte[] { 0, 0xF1, b, 0, 0, 0, 0, 0, 0 } });
+            Assert.Equal(12.345, meter.Value, 6);
         }
     }
 }

@@ -66,6 +66,9 @@ namespace MeterReader.Tests
             Assert.False(noPort.IsRunning);
             Assert.True(debug.IsRunning);
             Assert.Contains(log, l => l.StartsWith("Error: NoPort:Com Port or Baud Rate not set"));
+            // A second try reports its error once more, not once for each try.
+            ((ToolStripMenuItem)main.MainMenuStrip.Items[1]).DropDownItems[1].PerformClick();
+            Assert.Equal(2, log.Count(l => l.StartsWith("Error: NoPort:Com Port or Baud Rate not set")));
             Utils.Global.Instance.OnLogEvent -= onLog;
             CloseAll();
         }

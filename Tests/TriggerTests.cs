@@ -1,6 +1,10 @@
+using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using Meters;
 using Triggers;
 using Utils;
@@ -22,7 +26,7 @@ namespace MeterReader.Tests
             conditions[10].Value = 0.5;
             conditions[10].DeltaMode = TriggerCondition.DeltaModeEnum.VALUE;
             // One letter per condition above: T trips, F does not; readings 10, 12 then 11.
-            var expected = new[] { "FFTFTTTTFFF", "FTFTFTTTFTF", "TTTFFTFFTFT" };
+            var expected = new[] { "FFTFTTFTFFT", "FTFTFTFTFTT", "TTTFFTFFTFT" };
             var frames = new[] { "1000", "1200", "1100" };
             for (int i = 0; i < frames.Length; i++)
             {
@@ -66,6 +70,40 @@ namespace MeterReader.Tests
 
             Global.Instance.OnLogEvent -= onLog;
             TriggerManager.Delete(t);
+            DeleteMeters();
+        }
+
+        [Fact]
+        public void TriggersChangeWhileReadingsAreChecked()
+        {
+            Meter m = DebugMeter("busy");
+            var t = new Trigger { Name = "busy", Enabled = true };
+            for (int i = 0; i < 50; i++)
+            {
+                t.AddCondition(new TriggerCondition { MeterKey = "elsewhere" });
+                TriggerManager.Add(new Trigger { Enabled = true });
+            }
+            TriggerManager.Add(t);
+            MethodInfo update = typeof(TriggerManager).GetMethod("m_OnUpdateEvent", BindingFlags.NonPublic | BindingFlags.Static);
+            Exception error = null;
+            var sw = Stopwatch.StartNew();
+            var reader = new Thread(() =>
+            {
+                try { while (sw.ElapsedMilliseconds < 500) update.Invoke(null, new object[] { m }); }
+                catch (Exception e) { error = e; }
+            });
+            reader.Start();
+            while (reader.IsAlive)
+            {
+                var c = new TriggerCondition { MeterKey = "elsewhere" };
+                t.AddCondition(c);
+                t.DeleteCondition(c);
+                var other = new Trigger { Enabled = true };
+                TriggerManager.Add(other);
+                TriggerManager.Delete(other);
+            }
+            TriggerManager.Clear();
+            Assert.Null(error);
             DeleteMeters();
         }
     }

@@ -118,6 +118,17 @@ namespace MeterReader.Tests
             Assert.Equal(5, loaded.Value.Value, 6);
             Assert.Equal(bench.Key, TriggerManager.Triggers.Single().Conditions.Single().MeterKey);
 
+            // Without an MDI parent, windows close and load as top-level ones.
+            XmlElement windows = FormManager.Save();
+            Global.Instance.MDIParent = null;
+            Global.Instance.Closing = true;
+            FormManager.CloseAll();
+            Global.Instance.Closing = false;
+            Assert.Empty(main.MdiChildren);
+            FormManager.Load(windows);
+            Global.Instance.MDIParent = main;
+            Assert.Single(Application.OpenForms.OfType<frmDigitalGauge>());
+
             TriggerManager.Clear();
             CloseAll();
         }

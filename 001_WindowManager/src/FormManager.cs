@@ -84,9 +84,9 @@ namespace WindowManager
             }
 
             // Closing an MDI child removes it from MdiChildren, but that property returns a fresh
-            // array on each call, so iterating it while closing is allowed. This line needs a
-            // non-null MDIParent, unlike the Show methods, which check for null.
-            foreach (Form frm in Global.Instance.MDIParent.MdiChildren)
+            // array on each call, so iterating it while closing is allowed. Like the Show methods,
+            // it checks for a null MDIParent.
+            if (Global.Instance.MDIParent != null) foreach (Form frm in Global.Instance.MDIParent.MdiChildren)
             {
                 // Each close sits in its own try so one failing form does not stop the rest from
                 // closing.
@@ -113,8 +113,7 @@ namespace WindowManager
         {
             XmlDocument doc = new XmlDocument();
             XmlElement root = doc.CreateElement("Windows");
-            // The meter log is saved only while visible, but the timer is saved whenever it is
-            // undisposed, even if hidden.
+            // The meter log and the timer are saved only while visible.
             if (_meterLog != null && !_meterLog.IsDisposed && _meterLog.Visible)
             {
                 XmlElement elem = doc.CreateElement("MeterLog");
@@ -126,7 +125,7 @@ namespace WindowManager
 
                 root.AppendChild(elem);
             }
-            if (_timer != null && !_timer.IsDisposed)
+            if (_timer != null && !_timer.IsDisposed && _timer.Visible)
             {
                 XmlElement elem = doc.CreateElement("Timer");
                 elem.Attributes.Append(XmlUtils.CreateAttribute(doc, "Left", _timer.Left.ToString()));
@@ -255,10 +254,7 @@ namespace WindowManager
             XmlNode timerItem = root.SelectSingleNode("Timer");
             if (timerItem != null)
             {
-                // Unlike the meter log, the timer is always recreated here, even if one is already
-                // open. The earlier instance is left behind and is no longer tracked for CloseAll
-                // or Save.
-                _timer = new frmTimer();
+                if (_timer == null || _timer.IsDisposed) _timer = new frmTimer();
                 _timer.StartPosition = FormStartPosition.Manual;
                 _timer.MdiParent = Global.Instance.MDIParent;
                 _timer.Top = Int32.Parse(XmlUtils.GetAttribute(timerItem, "Top", _timer.Top.ToString()));
@@ -299,8 +295,8 @@ namespace WindowManager
                     {
                         // A saved VirtualMeter entry only updates a meter window that is already
                         // open with the same Key. Entries with no matching window are ignored, so
-                        // meters must be created before Load runs.
-                        frmVirtual virtualMeter = Global.Instance.MDIParent.MdiChildren.FirstOrDefault(
+                        // meters must be created before Load runs, and under an MDI parent.
+                        frmVirtual virtualMeter = Global.Instance.MDIParent?.MdiChildren.FirstOrDefault(
                             frm => frm is frmVirtual && (frm as frmVirtual).VirtualMeter.Key == key) as frmVirtual;
                         if (virtualMeter != null)
                         {

@@ -142,14 +142,15 @@ namespace DataReader
         }
 
         /// <summary>
-        /// Opens the link and polls Buffer every 100 ms for up to 4 seconds. It returns true as
-        /// soon as any frame text appears. The port is closed in every case, and any exception just
-        /// yields false.
+        /// Clears Buffer, opens the link and polls Buffer every 100 ms for up to 4 seconds. It
+        /// returns true as soon as any frame text appears. The port is closed in every case, and
+        /// any exception just yields false.
         /// </summary>
         public virtual bool Test()
         {
             try
             {
+                Buffer = string.Empty;
                 _OpenPort();
                 var st = DateTime.Now;
                 while ((DateTime.Now - st).TotalSeconds < 4)
@@ -406,7 +407,7 @@ namespace DataReader
             do
             {
                 if (_port == null || !_port.IsOpen)
-                    return;
+                    break;
 
                 try
                 {

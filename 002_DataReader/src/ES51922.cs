@@ -252,8 +252,8 @@ namespace DataReader
         }
         /// <summary>
         /// Same reassembly as FS9922DMM4. The low three bits after the report ID count the payload
-        /// bytes, each masked to seven bits. Two non-empty reports make one frame, and the buffer
-        /// is cleared after every second one.
+        /// bytes, each masked to seven bits. Reports are gathered until one ends with the line
+        /// feed that ends a frame, and the buffer is cleared then.
         /// </summary>
         protected override void _usb_DataReceived(byte[] data)
         {
@@ -275,9 +275,12 @@ namespace DataReader
                 {
                     HasBuffer = true;
                     buffer.AddRange(bytes.SubArray(1, len));
-                    if (isValid(buffer.ToArray()))
-                        base._usb_DataReceived(buffer.ToArray());
-                    buffer.Clear();
+                    if (buffer[buffer.Count - 1] == 10)
+                    {
+                        if (isValid(buffer.ToArray()))
+                            base._usb_DataReceived(buffer.ToArray());
+                        buffer.Clear();
+                    }
                 }
             }
         }

@@ -157,9 +157,9 @@ namespace DataReader
                     }
                     break;
 
-                // This function byte scales by 1/1000 but does not set Mode, so Mode keeps
-                // whatever the previous frame set.
+                // This function byte is current scaled by 1/1000.
                 case 0x3f:
+                    Mode = ModeEnum.Current;
                     div = 1 / 1000.0;
                     break;
 

@@ -174,9 +174,9 @@ namespace DataReader
                     }
                     break;
 
-                // The value is scaled by 1/1000, but Mode is not assigned and carries over from
-                // the previous frame.
+                // Current, scaled by 1/1000.
                 case 0x3f:
+                    Mode = ModeEnum.Current;
                     div = 1 / 1000.0;
                     break;
 

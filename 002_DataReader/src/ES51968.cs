@@ -93,7 +93,7 @@ namespace DataReader
                     break;
 
                 case 0x3D: //current mode (10nA-10uA)
-
+                    Mode = ModeEnum.Current;
                     switch (Mult)
                     {
                         case 0x30:
@@ -110,7 +110,7 @@ namespace DataReader
                     break;
 
                 case 0x3F: //current mode (100nA-100uA)
-
+                    Mode = ModeEnum.Current;
                     switch (Mult)
                     {
                         case 0x30:
@@ -127,7 +127,7 @@ namespace DataReader
                     break;
 
                 case 0x30: //ohms mode low mult
-
+                    Mode = ModeEnum.Resistance;
                     switch (Mult)
                     {
                         case 0x30:
@@ -142,7 +142,8 @@ namespace DataReader
                             throw new System.ApplicationException("Invalid Current Multiplier");
                     }
                     break;
-                case 0x39:
+                case 0x39: //AC volts
+                    Mode = ModeEnum.Voltage;
                     // This table has no default, so an unlisted Mult leaves Mux at 1 instead of
                     // throwing.
                     switch (Mult)
@@ -218,6 +219,7 @@ namespace DataReader
                 case 0x32:
                     //frequency mode
                     this.Mode = ModeEnum.Frequency;
+                    this.FreqMode = FreqModeEnum.Frequency;
                     switch (Mult)
                     {
                         case 0x30:
@@ -230,16 +232,16 @@ namespace DataReader
                             Mux = 1e-0; //dec
                             break;
                         case 0x33:
-                            Mux = 1e-1; //normal
+                            Mux = 1e+1; //deca
                             break;
                         case 0x34:
-                            Mux = 1e-2; //milli
+                            Mux = 1e+2; //hecto
                             break;
                         case 0x35:
-                            Mux = 1e-3; //micro
+                            Mux = 1e+3; //kilo
                             break;
                         case 0x36:
-                            Mux = 1e-4; //nano
+                            Mux = 1e+4; //ten kilo
                             break;
                         default:
                             throw new System.ApplicationException("Invalid Frequency Multiplier");

@@ -63,10 +63,10 @@ namespace DataReader
                     break;
 
                 case 0x32: //RPM/Frequency
-                    // When bit 2 of StatusFlag1 is clear the packet is frequency, and when it is
+                    // When bit 3 of StatusFlag1 is clear the packet is frequency, and when it is
                     // set it is RPM. The two tables are one decade apart: Mult 0x30 gives 1 for
                     // frequency and 10 for RPM.
-                    if (!StatusFlag1.GetBit(2))
+                    if (!StatusFlag1.GetBit(3))
                     {
                         this.Mode = ModeEnum.Frequency;
                         // Digits "1234" with Mult 0x32 give 1234 × 100 = 123400.

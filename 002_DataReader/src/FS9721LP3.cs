@@ -227,8 +227,8 @@ namespace DataReader
             IsHold = Common.GetBit(data[11], 0);
             IsRelativeMode = Common.GetBit(data[11], 1);
 
-            VoltageType = Common.GetBit(data[0], 3) ? VoltageTypeEnum.DC : VoltageTypeEnum.AC;
-            RangeMode = Common.GetBit(data[0], 1) ? RangeModeEnum.Manual : RangeModeEnum.Auto;
+            VoltageType = Common.GetBit(data[0], 3) ? VoltageTypeEnum.AC : VoltageTypeEnum.DC;
+            RangeMode = Common.GetBit(data[0], 1) ? RangeModeEnum.Auto : RangeModeEnum.Manual;
 
             IsBatteryWarn = Common.GetBit(data[12], 0);
 

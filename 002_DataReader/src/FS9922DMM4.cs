@@ -261,9 +261,9 @@ namespace DataReader
             for (int i = 0; i < len; i++)
                 bytes[i + 1] &= 0x7F;
 
-            // Reports with no payload are skipped and leave the buffer alone. The first non-empty
-            // report starts a frame and the second completes it. After the second the buffer is
-            // always cleared, valid or not, so frames are built from report pairs.
+            // Reports with no payload are skipped and leave the buffer alone. Non-empty reports
+            // are gathered until one ends with the frame's line feed; the buffer is then cleared,
+            // valid or not, so the next frame starts aligned.
             if (len > 0)
             {
                 if (buffer.Count == 0)
@@ -275,9 +275,12 @@ namespace DataReader
                 {
                     HasBuffer = true;
                     buffer.AddRange(bytes.SubArray(1, len));
-                    if (isValid(buffer.ToArray()))
-                        base._usb_DataReceived(buffer.ToArray());
-                    buffer.Clear();
+                    if (buffer[buffer.Count - 1] == 10)
+                    {
+                        if (isValid(buffer.ToArray()))
+                            base._usb_DataReceived(buffer.ToArray());
+                        buffer.Clear();
+                    }
                 }
             }
         }

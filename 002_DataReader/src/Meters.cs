@@ -196,6 +196,7 @@ namespace DataReader
 					}
 					break;
 				case 61 :	// DC AMPS (current)
+					Mode = ModeEnum.Current;
 					switch (flag)
 					{
 						case 48 : msFact = 0.000000001;break;
@@ -204,6 +205,7 @@ namespace DataReader
 					}
 					break;
 				case 63 :	// AC Amps
+					Mode = ModeEnum.Current;
 					switch (flag)
 					{
 						case 48 : msFact = 0.0000001;break;
@@ -212,6 +214,7 @@ namespace DataReader
 					}
 					break;
 				case 48 :	// OHMs (Resistance)
+					Mode = ModeEnum.Resistance;
 					switch (flag)
 					{
 						case 48 : msFact =0.0001; break;
@@ -220,6 +223,7 @@ namespace DataReader
 					}
 					break;
 				case 57 :	// AC Volts			(voltage)
+					Mode = ModeEnum.Voltage;
 					switch (flag)
 					{
 						case 48 : msFact= 0.001; break;
@@ -250,15 +254,16 @@ namespace DataReader
 					msFact = 0.0001; break;
 				case 50 :	// Frequency mode 
 					Mode = ModeEnum.Frequency;
+					FreqMode = FreqModeEnum.Frequency;
 					switch (flag)
 					{
 						case 48: msFact = 0.01; break;
 						case 49: msFact = 0.1;break;
 						case 50: msFact = 1;break;
-						case 51: msFact = 0.1; break;
-						case 52: msFact = 0.01;break;
-						case 53: msFact = 0.001; break;
-						case 54: msFact = 0.0001; break;
+						case 51: msFact = 10; break;
+						case 52: msFact = 100;break;
+						case 53: msFact = 1000; break;
+						case 54: msFact = 10000; break;
 						default: throw new ApplicationException("Invalid Frequency Multiplier");
 					}
 					break;

@@ -52,7 +52,8 @@ namespace DataReader
 			base.SetName(Name);
 			// Reads _isRunning so a rename keeps the current online or offline marker in the
 			// title.
-			_form.Text = string.Format("Virtual Meter: {0} ({1})", Name, _isRunning ? "online" : "offline");
+			if (_form != null && !_form.IsDisposed)
+				_form.Text = string.Format("Virtual Meter: {0} ({1})", Name, _isRunning ? "online" : "offline");
 		}
 
 		public override bool Test()

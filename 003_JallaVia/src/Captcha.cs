@@ -46,9 +46,10 @@ namespace JallaVia
 			// for a 50-pixel-high image the sizes 50, 49 and so on are measured until the text
 			// width fits.
 			int fontSize = rect.Height + 1;
-			Font font;
+			Font font = null;
 			do {
 				fontSize--;
+				font?.Dispose();
 				font = new Font(FamilyName, fontSize, FontStyle.Bold);
 				textSize = gph.MeasureString(Text, font);
 			} while (textSize.Width > rect.Width);
@@ -80,6 +81,7 @@ namespace JallaVia
 			}
 
 			// Draw the text.
+			br.Dispose();
 			br = new HatchBrush(System.Drawing.Drawing2D.HatchStyle.LargeConfetti,
 			                    Color.LightGray, Color.DarkGray);
 			gph.FillPath(br, path);

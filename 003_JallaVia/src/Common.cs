@@ -202,12 +202,13 @@ namespace JallaVia
 				{
 					// Each character is drawn on its own; a Length of 0 or less returns an empty
 					// string.
-					key = key + chars.Substring(NextSecureIndex(rand, chars.Length - 1), 1);
+					key = key + chars.Substring(NextSecureIndex(rand, chars.Length), 1);
 				}
 			}
 			return key;
 		}
 		
+		private static readonly Random _orderIdRandom = new Random();
 		/// <summary>
 		/// Function for generating Random Key.
 		/// </summary>
@@ -215,14 +216,14 @@ namespace JallaVia
 		public static string GenerateOrderID()
 		{
 			string chars = "abcdefghiklmnopqrstuvwxyz1234567890";
-			Random rand = new Random();
+			Random rand = _orderIdRandom;
 			string key = "";
 			int rindex = 0;
 			// Runs for i = 0 through 12 and so produces 13 characters; unlike the other generators
-			// it uses the time-seeded Random rather than the cryptographic provider.
+			// it uses one shared time-seeded Random rather than the cryptographic provider.
 			for (int i = 0; i <= 12; i++)
 			{
-				rindex = rand.Next(0, chars.Length - 1);
+				rindex = rand.Next(0, chars.Length);
 				key = key + chars.Substring(rindex, 1);
 			}
 			return key;
@@ -249,7 +250,7 @@ namespace JallaVia
 			{
 				for (int i = 0; i < length; i++)
 				{
-					key = key + chars.Substring(NextSecureIndex(rand, chars.Length - 1), 1);
+					key = key + chars.Substring(NextSecureIndex(rand, chars.Length), 1);
 				}
 			}
 			return key;

@@ -161,8 +161,8 @@ namespace JallaVia
 		{
 			if(item == null)
 				item = string.Empty;
-			else if(item.Contains(separator))
-				item = "\"" + item + "\"";
+			else if(item.Contains(separator) || item.Contains("\"") || item.Contains("\n") || item.Contains("\r"))
+				item = "\"" + item.Replace("\"", "\"\"") + "\"";
 
 			this.buffer.Append(item);
 			
@@ -170,7 +170,7 @@ namespace JallaVia
 				this.buffer.Append(this.separator);
 		}
 		
-		public string ToString()
+		public override string ToString()
 		{
 			return this.buffer.ToString();
 		}
@@ -184,8 +184,8 @@ namespace JallaVia
 			{
 				if(item == null)
 					newFields.Add(string.Empty);
-				else if(item.Contains(separator))
-					newFields.Add("\"" + item + "\"");
+				else if(item.Contains(separator) || item.Contains("\"") || item.Contains("\n") || item.Contains("\r"))
+					newFields.Add("\"" + item.Replace("\"", "\"\"") + "\"");
 				else
 					newFields.Add(item);
 			}

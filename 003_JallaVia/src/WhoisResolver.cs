@@ -18,9 +18,9 @@ namespace JallaVia
         private static Regex _reThirdLevelDomain = new Regex(@"([^.]+)\.([^.]+)\.([^.]+)$", RegexOptions.Compiled);
         /// <summary>
         /// Matches a line such as "Whois Server: host" in a response and captures the host up to
-        /// the newline.
+        /// the line end, CR LF or LF.
         /// </summary>
-        private static Regex _whoisServer = new Regex(@"whois Server:\s*([^\n]+)\n", RegexOptions.Compiled | RegexOptions.IgnoreCase);
+        private static Regex _whoisServer = new Regex(@"whois Server:\s*([^\r\n]+)\r?\n", RegexOptions.Compiled | RegexOptions.IgnoreCase);
         public static string Whois(string domain)
         {
             return WhoisResolver.Whois(domain, "");
@@ -51,19 +51,20 @@ namespace JallaVia
                 if (IsIPAddress)
                 {
                     // IP addresses are looked up at ARIN
-                    _s.Connect(new IPEndPoint(Dns.GetHostEntry("whois.arin.net").AddressList[0], 43));
+                    _s.Connect(Dns.GetHostEntry("whois.arin.net").AddressList, 43);
                 }
                 else
                 {
                     // Let's connect using the query server
                     if (queryServer.Length > 0)
                     {
-                        // Only the first address the host resolves to is tried.
-                        _s.Connect(new IPEndPoint(Dns.GetHostEntry(queryServer).AddressList[0], 43));
+                        // The host's addresses are tried in turn, so an IPv6 one listed first is
+                        // passed over for IPv4.
+                        _s.Connect(Dns.GetHostEntry(queryServer).AddressList, 43);
                     }
                     else
                     {
-                        _s.Connect(new IPEndPoint(Dns.GetHostEntry(_tld + ".whois-servers.net").AddressList[0], 43));
+                        _s.Connect(Dns.GetHostEntry(_tld + ".whois-servers.net").AddressList, 43);
                     }
                 }
                 // Whois queries are one line of ASCII ended by CRLF.
@@ -157,7 +158,7 @@ namespace JallaVia
             else if ("ar" == input) return true;
             else if ("ca" == input) return true;
             else if ("co" == input) return true;
-            else if ("ci" == input) return true;
+            else if ("ct" == input) return true;
             else if ("de" == input) return true;
             else if ("fl" == input) return true;
             else if ("ga" == input) return true;

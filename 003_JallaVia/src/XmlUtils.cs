@@ -45,10 +45,10 @@ namespace JallaVia
             if (string.IsNullOrWhiteSpace(v)) return DefaultValue;
             try
             {
-                // ChangeType uses the current culture; when it fails, the invariant-culture
+                // ChangeType uses the invariant culture; when it fails, the invariant-culture
                 // converter is tried next, which also handles enums and types with a
                 // TypeConverter.
-                return (T)Convert.ChangeType(v, typeof(T));
+                return (T)Convert.ChangeType(v, typeof(T), System.Globalization.CultureInfo.InvariantCulture);
             }
             catch (Exception)
             {

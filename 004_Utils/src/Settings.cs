@@ -27,10 +27,10 @@ namespace Utils
         /// </summary>
         public static void SaveSetting(string Group, string Name, Object Value)
         {
-            RegistryKey root_key = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Default);
-            RegistryKey r_key = root_key.OpenSubKey(REG_ROOT, RegistryKeyPermissionCheck.ReadWriteSubTree) ?? root_key.CreateSubKey(REG_ROOT);
+            using RegistryKey root_key = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Default);
+            using RegistryKey r_key = root_key.OpenSubKey(REG_ROOT, RegistryKeyPermissionCheck.ReadWriteSubTree) ?? root_key.CreateSubKey(REG_ROOT);
             if (r_key == null) return;
-            RegistryKey g_key = r_key.OpenSubKey(Group, RegistryKeyPermissionCheck.ReadWriteSubTree) ?? r_key.CreateSubKey(Group);
+            using RegistryKey g_key = r_key.OpenSubKey(Group, RegistryKeyPermissionCheck.ReadWriteSubTree) ?? r_key.CreateSubKey(Group);
             if (g_key == null) return;
             g_key.SetValue(Name, Value);
         }
@@ -41,10 +41,10 @@ namespace Utils
         /// </summary>
         public static T GetSetting<T>(string Group, string Name, T Default)
         {
-            RegistryKey root_key = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Registry32);
-            RegistryKey r_key = root_key.OpenSubKey(REG_ROOT);
+            using RegistryKey root_key = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Registry32);
+            using RegistryKey r_key = root_key.OpenSubKey(REG_ROOT);
             if (r_key == null) return Default;
-            RegistryKey g_key = r_key.OpenSubKey(Group);
+            using RegistryKey g_key = r_key.OpenSubKey(Group);
             if (g_key == null) return Default;
             object Value = g_key.GetValue(Name);
             if (Value == null) return Default;

@@ -333,7 +333,10 @@ namespace Meters
             // would be counted twice.
             if (IsRunning) return;
             // Handlers are attached before Open so that readings arriving right after the port
-            // opens are not lost.
+            // opens are not lost. Any left by an Open that threw are removed first.
+            _meter.OnErrorEvent -= new DataReader.ErrorEvent(_meter_OnErrorEvent);
+            _meter.OnUpdateReceived -= new DataReader.UpdateReceived(_meter_OnUpdateReceived);
+            _meter.OnDataReceived -= new DataReader.DataReceived(_meter_OnDataReceived);
             _meter.OnUpdateReceived += new DataReader.UpdateReceived(_meter_OnUpdateReceived);
             _meter.OnErrorEvent += new DataReader.ErrorEvent(_meter_OnErrorEvent);
             _meter.OnDataReceived += new DataReader.DataReceived(_meter_OnDataReceived);
@@ -485,6 +488,7 @@ namespace Meters
             bool isStarted = IsRunning;
             if (IsRunning) Stop();
 
+            _meter.Dispose();
             if (VID > 0)
                 _meter = DataReader.SupportedModel.GetMeter(Model, VID, PID);
             else

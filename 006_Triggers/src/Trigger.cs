@@ -93,7 +93,7 @@ namespace Triggers
 
         public TriggerCondition[] Conditions
         {
-            get { return _conditions.ToArray(); }
+            get { lock (_conditionLock) return _conditions.ToArray(); }
         }
 
         #endregion
@@ -161,9 +161,9 @@ namespace Triggers
                 ResetTrigger();
                 return;
             }
-            // The loop is not taken under _conditionLock, so adding or deleting a condition while
-            // this runs can throw from the enumerator.
-            foreach ( var condition in _conditions )
+            // The loop walks a copy taken under _conditionLock, so a condition may be added or
+            // deleted while this runs.
+            foreach ( var condition in Conditions )
             {
                 bool? trig = condition.IsTriggered(m);
                 if ( trig == null ) continue;

@@ -86,7 +86,7 @@ namespace Triggers
                     retVal = meterValue <= Max && meterValue >= Min;
                     break;
                 case ModeEnum.OUT_RANGE:
-                    retVal = meterValue >= Max || meterValue <= Min;
+                    retVal = meterValue > Max || meterValue < Min;
                     break;
                 case ModeEnum.RISING:
                     // The first call compares against a previous value of 0, so a first positive
@@ -114,8 +114,8 @@ namespace Triggers
                     }
                     else if (DeltaMode == DeltaModeEnum.VALUE)
                     {
-                        // Value Change the value = magnitude difference that we're comparing to
-                        retVal = (Math.Abs(_lastValue) - Math.Abs(meterValue)) > Value;
+                        // Value Change the value = magnitude difference, either way, that we're comparing to
+                        retVal = Math.Abs(Math.Abs(_lastValue) - Math.Abs(meterValue)) > Value;
                     }
                     break;
             }

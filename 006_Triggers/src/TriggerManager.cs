@@ -56,7 +56,8 @@ namespace Triggers
 			trigger.OnTriggerTripped += new Trigger.TriggerTripped(t_OnTriggerTripped);
 			trigger.OnTriggerReset += new Trigger.TriggerReset(t_OnTriggerReset);
 			trigger.OnAlertAbort += new Trigger.AlertAbort(t_OnAlertAbort);
-			_triggers.Add(trigger);
+			lock (_triggers)
+				_triggers.Add(trigger);
 			_Changed = true;
 		}
 
@@ -67,7 +68,8 @@ namespace Triggers
 			trigger.OnTriggerTripped -= new Trigger.TriggerTripped(t_OnTriggerTripped);
 			trigger.OnTriggerReset -= new Trigger.TriggerReset(t_OnTriggerReset);
 			trigger.OnAlertAbort -= new Trigger.AlertAbort(t_OnAlertAbort);
-			_triggers.Remove(trigger);
+			lock (_triggers)
+				_triggers.Remove(trigger);
 			_Changed = true;
 		}
 
@@ -121,7 +123,7 @@ namespace Triggers
 
 		public static void Clear()
 		{
-			lock (_triggerLock)
+			lock (_triggers)
 				_triggers.Clear();
 		}
 

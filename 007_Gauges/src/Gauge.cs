@@ -69,6 +69,7 @@ namespace Gauges
                     _meter1.OnStopEvent -= Meter_OnStopEvent;
                 }
                 _meter1 = MeterManager.Get(value);
+                _lastM1Value = null;
                 if (_meter1 != null)
                 {
                     _meter1.OnUpdateEvent += _meter1_OnUpdateEvent;
@@ -371,6 +372,7 @@ namespace Gauges
                 Settings = f.Settings;
                 Reload();
             }
+            f.Dispose();
         }
 
         public void Reload()

@@ -106,7 +106,7 @@ namespace Gauges
                 lock (_showValues)
                 {
                     DataRow dr = _showValues.NewRow();
-                    dr["Idx"] = _values.Rows.Count + 1;
+                    dr["Idx"] = _values.Rows.Count;
                     dr["Stamp"] = DateTime.Now;
                     dr["Value"] = Value.Value;
                     _showValues.Rows.Add(dr);
@@ -260,7 +260,7 @@ namespace Gauges
                     if (_values.Rows.Count > MAX_ROWS)
                         maxOver = _values.Rows.Count - MAX_ROWS;
                     else
-                        maxOver = MAX_ROWS;
+                        maxOver = 0;
                 }
 
                 // Worked example: with 120 stored rows, maxOver is 70. A slider value of 50 out of
