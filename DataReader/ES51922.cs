@@ -25,8 +25,8 @@ namespace DataReader
                  DefaultSerialSpeed = 19200,
                 Series = "ES51922",
                 IsUSB = true,
-                USBVID = (ushort)0x1A86,
-                USBPID = (ushort)0xE008,
+                USBVID = 0x1A86,
+                USBPID = 0xE008,
             },
         };
 
@@ -79,14 +79,13 @@ namespace DataReader
             byte[] b = Encoding.Default.GetBytes(buf);
             // The length is checked on the converted bytes, not on the characters.
             if (b.Length < 14) throw new ApplicationException(string.Format("Insufficient Data: '{0}'", buf));
-            // b2 and b6..bA are named apart from their indices: they hold frame bytes 6 to 11.
             byte b0 = b[0];
-            byte b2 = b[6];//function
-            byte b6 = b[7];
-            byte b7 = b[8];
-            byte b8 = b[9];
-            byte b9 = b[10];
-            byte bA = b[11];
+            byte b6 = b[6];//function
+            byte b7 = b[7];
+            byte b8 = b[8];
+            byte b9 = b[9];
+            byte b10 = b[10];
+            byte b11 = b[11];
 
             IsBatteryWarn = (b[7] & 2) > 0;
             IsRelativeMode = (b[8] & 2) > 0;
@@ -95,7 +94,7 @@ namespace DataReader
             // already updated by then.
             Value = double.Parse(buf.Substring(1, 5));
 
-            if(JallaVia.Common.GetBit(b6, 2))
+            if(JallaVia.Common.GetBit(b7, 2))
                 Value*=-1;
             // RawValue keeps the signed display count before scaling, e.g. digits "01234" with the
             // sign flag give -1234.
@@ -105,7 +104,7 @@ namespace DataReader
             if ((b[10] & 8) != 0) VoltageType = VoltageTypeEnum.DC;
             else if ((b[10] & 4) != 0) VoltageType = VoltageTypeEnum.AC;
 
-            RangeMode = (RangeModeEnum)((b[10] & 2) != 0 ? 0 : 1);
+            RangeMode = (b[10] & 2) != 0 ? RangeModeEnum.Auto : RangeModeEnum.Manual;
 
             // Overload takes precedence over underload.
             if ((b[7] & 1) != 0) Level = LevelEnum.Overload;
@@ -117,8 +116,8 @@ namespace DataReader
             else if ((b[9] & 2) != 0) Peak = PeakEnum.Min;
 
  
-            Debug.WriteLine("{0}:{1}:{2}:{3}:{4}:{5}:{6}", b0, b2, b6, b7, b8, b9, bA);
-            FreqMode = (FreqModeEnum)(JallaVia.Common.GetBit(b6, 3) ? 0 : 1);
+            Debug.WriteLine("{0}:{1}:{2}:{3}:{4}:{5}:{6}", b0, b6, b7, b8, b9, b10, b11);
+            FreqMode = JallaVia.Common.GetBit(b7, 3) ? FreqModeEnum.Duty : FreqModeEnum.Frequency;
 
             // mult turns the display count into base units, chosen by function byte and range
             // byte. Example: function ';', range '1', digits "12345" give 12345 * 0.001 = 12.345.
@@ -230,7 +229,7 @@ namespace DataReader
                     // mult stays 1 here, so the Fahrenheit conversion is the only change to the
                     // count.
                     Mode = ModeEnum.Temperature;
-                    TempMode = (TempModeEnum)(JallaVia.Common.GetBit(b6, 3) ? 0 : 1);
+                    TempMode = JallaVia.Common.GetBit(b7, 3) ? TempModeEnum.Celsius : TempModeEnum.Fahrenheit;
                     if(TempMode== TempModeEnum.Fahrenheit)
                         Value = JallaVia.Common.ConvertCelsiusToFahrenheit(Value);
                     break;
@@ -242,7 +241,7 @@ namespace DataReader
 
             // This flag forces Frequency mode after the switch, but the mult chosen for the
             // function byte is still applied.
-            if (JallaVia.Common.GetBit(b9, 0)) Mode = ModeEnum.Frequency;
+            if (JallaVia.Common.GetBit(b10, 0)) Mode = ModeEnum.Frequency;
 
             Value *= mult;
             Multiplier = mult;
@@ -260,7 +259,7 @@ namespace DataReader
             byte[] bytes = new byte[8];
             Array.Copy(data, 1, bytes, 0, 8);
 
-            int len = (int)(bytes[0] & 0x7);
+            int len = bytes[0] & 0x7;
             for (int i = 0; i < len; i++)
                 bytes[i + 1] &= 0x7F;
 

@@ -132,13 +132,12 @@ namespace DataReader
             double val = 0f;
 
             var buffer = bufferDecoding.GetBytes(buf);
-                // b2 and b6..b9 are named apart from their indices: they hold frame bytes 6 to 10.
                 byte b0 = buffer[0];
-                byte b2 = buffer[6];
-                byte b6 = buffer[7];
-                byte b7 = buffer[8];
-                byte b8 = buffer[9];
-                byte b9 = buffer[10];
+                byte b6 = buffer[6];
+                byte b7 = buffer[7];
+                byte b8 = buffer[8];
+                byte b9 = buffer[9];
+                byte b10 = buffer[10];
 
                 // Characters 1..4 are the display digits. Anything non-numeric there sets Level to
                 // OL and leaves the count at 0.
@@ -154,7 +153,7 @@ namespace DataReader
 
                 // Byte 6 places the decimal point; '0' or an unlisted code leaves the count
                 // unscaled. Example: digits "1234" with '2' give 12.34.
-                switch ((char)b2)
+                switch ((char)b6)
                 {
                     case '0':
                         break;
@@ -169,50 +168,50 @@ namespace DataReader
                         break;
                 }
                 if ((char)b0 == '-') val *= -1;
-                IsHold = JallaVia.Common.GetBit(b6, 1);
-                IsRelativeMode = JallaVia.Common.GetBit(b6, 2);
+                IsHold = JallaVia.Common.GetBit(b7, 1);
+                IsRelativeMode = JallaVia.Common.GetBit(b7, 2);
 
-                VoltageType = (VoltageTypeEnum)(JallaVia.Common.GetBit(b6, 3) ? 0 : 1);
-                RangeMode = (RangeModeEnum)(JallaVia.Common.GetBit(b6, 5) ? 0 : 1);
-                IsBatteryWarn = JallaVia.Common.GetBit(b7, 2);
+                VoltageType = JallaVia.Common.GetBit(b7, 3) ? VoltageTypeEnum.AC : VoltageTypeEnum.DC;
+                RangeMode = JallaVia.Common.GetBit(b7, 5) ? RangeModeEnum.Auto : RangeModeEnum.Manual;
+                IsBatteryWarn = JallaVia.Common.GetBit(b8, 2);
                 // Only the first prefix flag found applies, tested from nano through mega.
                 // Example: 12.34 with the kilo flag becomes 12340.
-                if (JallaVia.Common.GetBit(b7, 1)) val *= 1e-9;
-                else if (JallaVia.Common.GetBit(b8,7)) val *= 1e-6;
-                else if (JallaVia.Common.GetBit(b8, 6)) val *= 1e-3;
-                else if (JallaVia.Common.GetBit(b8, 5)) val *= 1e3;
-                else if (JallaVia.Common.GetBit(b8, 4)) val *= 1e6;
+                if (JallaVia.Common.GetBit(b8, 1)) val *= 1e-9;
+                else if (JallaVia.Common.GetBit(b9,7)) val *= 1e-6;
+                else if (JallaVia.Common.GetBit(b9, 6)) val *= 1e-3;
+                else if (JallaVia.Common.GetBit(b9, 5)) val *= 1e3;
+                else if (JallaVia.Common.GetBit(b9, 4)) val *= 1e6;
 
                 // Flags are tested in this order and the first match wins. If none is set, Mode,
                 // FreqMode and TempMode keep their values from the previous frame.
-                if (JallaVia.Common.GetBit(b8, 2)) Mode = ModeEnum.Diode;
-                else if (JallaVia.Common.GetBit(b8, 3)) Mode = ModeEnum.Continuity;
-                else if (JallaVia.Common.GetBit(b8, 1))
+                if (JallaVia.Common.GetBit(b9, 2)) Mode = ModeEnum.Diode;
+                else if (JallaVia.Common.GetBit(b9, 3)) Mode = ModeEnum.Continuity;
+                else if (JallaVia.Common.GetBit(b9, 1))
                 {
                     Mode = ModeEnum.Frequency;
                     FreqMode = FreqModeEnum.Duty;
                 }
-                else if (JallaVia.Common.GetBit(b9, 7)) Mode = ModeEnum.Voltage;
-                else if (JallaVia.Common.GetBit(b9, 6)) Mode = ModeEnum.Current;
-                else if (JallaVia.Common.GetBit(b9, 5)) Mode = ModeEnum.Resistance;
-                else if (JallaVia.Common.GetBit(b9, 4)) Mode = ModeEnum.hFE;
-                else if (JallaVia.Common.GetBit(b9, 3))
+                else if (JallaVia.Common.GetBit(b10, 7)) Mode = ModeEnum.Voltage;
+                else if (JallaVia.Common.GetBit(b10, 6)) Mode = ModeEnum.Current;
+                else if (JallaVia.Common.GetBit(b10, 5)) Mode = ModeEnum.Resistance;
+                else if (JallaVia.Common.GetBit(b10, 4)) Mode = ModeEnum.hFE;
+                else if (JallaVia.Common.GetBit(b10, 3))
                 {
                     Mode = ModeEnum.Frequency;
                     FreqMode = FreqModeEnum.Frequency;
                 }
-                else if (JallaVia.Common.GetBit(b9, 2)) Mode = ModeEnum.Capacitance;
-                else if (JallaVia.Common.GetBit(b9, 1)) 
+                else if (JallaVia.Common.GetBit(b10, 2)) Mode = ModeEnum.Capacitance;
+                else if (JallaVia.Common.GetBit(b10, 1)) 
                 {
                     Mode = ModeEnum.Temperature; 
                     TempMode = TempModeEnum.Celsius;
                 }
-                else if (JallaVia.Common.GetBit(b9, 0))
+                else if (JallaVia.Common.GetBit(b10, 0))
                 {
                     Mode = ModeEnum.Temperature;
-                    if(JallaVia.Common.GetBit(b9, 1))
+                    if(JallaVia.Common.GetBit(b10, 1))
                         TempMode = TempModeEnum.Celsius;
-                    else if (JallaVia.Common.GetBit(b9, 0))
+                    else if (JallaVia.Common.GetBit(b10, 0))
                         TempMode = TempModeEnum.Fahrenheit;
                 }
 
@@ -257,7 +256,7 @@ namespace DataReader
             byte[] bytes = new byte[8];
             Array.Copy(data, 1, bytes, 0, 8);
             
-            int len = (int)(bytes[0] & 0x7);
+            int len = bytes[0] & 0x7;
             for (int i = 0; i < len; i++)
                 bytes[i + 1] &= 0x7F;
 

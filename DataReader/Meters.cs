@@ -154,9 +154,9 @@ namespace DataReader
 			byte modeFlag = buff[1];
 			// Buffer[10] - Range return
 			byte range = buff[10];
-			byte flag3 = buff[11];
-			byte flag10 = buff[12];
-			byte flag11 = buff[13];
+			byte flag11 = buff[11];
+			byte flag12 = buff[12];
+			byte flag13 = buff[13];
 			byte flag14 = buff[14];
 			// Buffer[2 thru 5] - Value return
 			string bufferVal = Buffer.Substring(2,4);
@@ -165,14 +165,14 @@ namespace DataReader
 			// characters throw a FormatException before any flag is set.
 			Value = double.Parse(bufferVal);
 
-			RangeMode = Common.GetBit(flag10, 1) ? RangeModeEnum.Auto : RangeModeEnum.Manual;
-			VoltageType = Common.GetBit(flag10, 3) ? VoltageTypeEnum.DC : VoltageTypeEnum.AC;
+			RangeMode = Common.GetBit(flag12, 1) ? RangeModeEnum.Auto : RangeModeEnum.Manual;
+			VoltageType = Common.GetBit(flag12, 3) ? VoltageTypeEnum.DC : VoltageTypeEnum.AC;
 
-			Level = Common.GetBit(flag11, 3) ? LevelEnum.Normal : LevelEnum.Overload;
-			IsBatteryWarn = Common.GetBit(flag3, 2);
+			Level = Common.GetBit(flag13, 3) ? LevelEnum.Normal : LevelEnum.Overload;
+			IsBatteryWarn = Common.GetBit(flag11, 2);
 
 			// Bit 0 of the byte at index 12 negates the reading before scaling.
-			if (Common.GetBit(flag10,0))
+			if (Common.GetBit(flag12,0))
 				Value = Value * -1;
 
 			// Starts at 1.0, so range codes that do not set a factor keep the parsed value
@@ -284,7 +284,7 @@ namespace DataReader
 					break;
 				case 52:	// Temp mode 
 					Mode = ModeEnum.Temperature;
-					TempMode = Common.GetBit(flag3, 3) ? TempModeEnum.Celsius : TempModeEnum.Fahrenheit;
+					TempMode = Common.GetBit(flag11, 3) ? TempModeEnum.Celsius : TempModeEnum.Fahrenheit;
 					break;
 				case 62:
 					break;

@@ -19,7 +19,7 @@ namespace DataReader
 		public double Min { get; set; }
 		public double Max { get; set; }
 		public bool IsRandom { get; set; }
-		private readonly Random _trueRandom = new Random();
+		private readonly Random _random = new Random();
 
 		public Virtual()
 		{
@@ -145,7 +145,7 @@ namespace DataReader
 		private void NewValue()
 		{
 			// With IsRandom off, Value keeps whatever it holds and is only copied to RawValue.
-			if (IsRandom) Value = Common.NextDouble(_trueRandom, Min, Max);
+			if (IsRandom) Value = Common.NextDouble(_random, Min, Max);
 			RawValue = Value;
 			Multiplier = 1;
 		}
