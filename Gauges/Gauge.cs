@@ -202,7 +202,7 @@ namespace Gauges
         /// </summary>
         protected void UpdateGauge(double? M1Value, double? M2Value)
         {
-            double? meter1 = (M1Value != null) ? (double)M1Value : _lastM1Value, meter2 = (M2Value != null) ? (double)M2Value : _lastM2Value;
+            double? meter1 = M1Value ?? _lastM1Value, meter2 = M2Value ?? _lastM2Value;
             if (_settings.CombineMeters)
             {
                 // Combining needs both meters to have reported at least once, otherwise the gauge
@@ -213,7 +213,7 @@ namespace Gauges
                     GaugeValue("NO DATA");
                     GaugeText("N/A");
                 }
-                else if (((double)meter1 == double.MaxValue) || ((double)meter2 == double.MaxValue))
+                else if ((meter1 == double.MaxValue) || (meter2 == double.MaxValue))
                 {
                     // Overload is checked before underload, so one meter overloaded and the other
                     // underloaded shows OVERLOAD.
@@ -221,7 +221,7 @@ namespace Gauges
                     GaugeValue("OVERLOAD");
                     GaugeText("");
                 }
-                else if (((double)meter1 == double.MinValue) || ((double)meter2 == double.MinValue))
+                else if ((meter1 == double.MinValue) || (meter2 == double.MinValue))
                 {
                     _meterValue = double.MinValue;
                     GaugeValue("UNDERLOAD");
@@ -282,12 +282,12 @@ namespace Gauges
                     GaugeValue("NO DATA");
                     GaugeText("N/A");
                 }
-                else if ((double)meter1 == double.MaxValue)
+                else if (meter1 == double.MaxValue)
                 {
                     GaugeValue("OVERLOAD");
                     GaugeText("");
                 }
-                else if ((double)meter1 == double.MinValue)
+                else if (meter1 == double.MinValue)
                 {
                     GaugeValue("UNDERLOAD");
                     GaugeText("");

@@ -72,10 +72,10 @@ namespace Gauges
                 using (var needle = new Pen(Color.DarkRed, 3))
                     g.DrawLine(needle, centre, Point(centre, radius * 0.9f, position));
             }
-            var text1 = new Rectangle(0, (int)dial.Bottom, ClientSize.Width, 30);
+            var valueBox = new Rectangle(0, (int)dial.Bottom, ClientSize.Width, 30);
             using (var font = new Font("Verdana", 14F, FontStyle.Bold))
-                TextRenderer.DrawText(g, DisplayText, font, text1, Color.DarkGreen);
-            TextRenderer.DrawText(g, MinMaxText(), Font, new Rectangle(0, text1.Bottom, ClientSize.Width, 20), Color.Gray);
+                TextRenderer.DrawText(g, DisplayText, font, valueBox, Color.DarkGreen);
+            TextRenderer.DrawText(g, MinMaxText(), Font, new Rectangle(0, valueBox.Bottom, ClientSize.Width, 20), Color.Gray);
         }
 
         /// <summary>A point on the dial: fraction 0 is lower left, 1 is lower right.</summary>

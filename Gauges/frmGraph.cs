@@ -65,7 +65,7 @@ namespace Gauges
         {
             this.uc1.Series.Clear();
             // Both tables are nulled rather than cleared. The next AddData sees _values == null
-            // and rebuilds the tables and the series through Initalize. Until a new reading
+            // and rebuilds the tables and the series through Initialize. Until a new reading
             // arrives, the chart has no series.
             _showValues = null;
             _values = null;
@@ -81,7 +81,7 @@ namespace Gauges
         private void AddData()
         {
             if (_values == null)
-                Initalize();
+                Initialize();
 
             if (!Value.HasValue) return;
 
@@ -118,7 +118,7 @@ namespace Gauges
                         _showValues.Rows.RemoveAt(0);
                 }
 
-                // Initalize disables the checkbox. It becomes usable only once a full window of
+                // Initialize disables the checkbox. It becomes usable only once a full window of
                 // MAX_ROWS live rows exists.
                 if (_showValues.Rows.Count == MAX_ROWS)
                     chkLiveFeed.Enabled = true;
@@ -129,7 +129,7 @@ namespace Gauges
 
         /// <summary>
         /// The column names "Stamp" and "Value" must match the LabelColumn and ValueColumn bindings
-        /// in Initalize.
+        /// in Initialize.
         /// </summary>
         private static DataTable NewValueData()
         {
@@ -148,10 +148,10 @@ namespace Gauges
         /// to that exact table instance, so replacing the table anywhere else would detach it from
         /// the chart.
         /// </summary>
-        private void Initalize()
+        private void Initialize()
         {
             if (this.InvokeRequired)
-                this.Invoke(new MethodInvoker(delegate { Initalize(); }));
+                this.Invoke(new MethodInvoker(delegate { Initialize(); }));
             else
             {
                 _values = NewValueData();
@@ -265,7 +265,7 @@ namespace Gauges
 
                 // Worked example: with 120 stored rows, maxOver is 70. A slider value of 50 out of
                 // 100 gives minPos 35, so rows 35 to 84 are shown.
-                double percent = (double)tbProgress.Value / (double)tbProgress.Maximum;
+                double percent = (double)tbProgress.Value / tbProgress.Maximum;
                 minPos = (int)((maxOver) * percent);
             }
 

@@ -93,8 +93,7 @@ namespace Utils
         /// <summary>
         /// Returns the largest factor in Multiples that keeps |Value| times the factor below 1000.
         /// Zero returns 1. Anything under 1e-9 returns 1e12, and anything at or above 1e15 matches
-        /// nothing and falls back to 1. Example: 0.0047 gives 1e6, which scales to 4700? No: 1e3,
-        /// which scales to 4.7.
+        /// nothing and falls back to 1. Example: 0.0047 gives 1e3, which scales to 4.7.
         /// </summary>
         public static double GetMultiplier(double Value)
         {
