@@ -67,17 +67,17 @@ namespace JallaVia
 
 			// Integer division pulls each corner inward by up to a quarter of its dimension; for a
 			// width of 200, r.Next(200) / 4 gives an offset of 0 to 49 pixels.
-			System.Drawing.PointF[] v1 = new System.Drawing.PointF[] {
-				new PointF((float) (r.Next(rect.Width) / range), (float) (r.Next(rect.Height) / range)),
+			System.Drawing.PointF[] corners = new System.Drawing.PointF[] {
+				new PointF(r.Next(rect.Width) / range, r.Next(rect.Height) / range),
 				new PointF(rect.Width - r.Next(rect.Width) / range, r.Next(rect.Height) / range),
 				new PointF(r.Next(rect.Width) / range, rect.Height - r.Next(rect.Height) / range),
-				new PointF((float) (rect.Width - r.Next(rect.Width) / range), rect.Height - r.Next(rect.Height) / range)
+				new PointF(rect.Width - r.Next(rect.Width) / range, rect.Height - r.Next(rect.Height) / range)
 			};
 
 			using (System.Drawing.Drawing2D.Matrix m = new System.Drawing.Drawing2D.Matrix())
 			{
 				m.Translate(0f, 0f);
-				path.Warp(v1, rect, m, System.Drawing.Drawing2D.WarpMode.Perspective, 0f);
+				path.Warp(corners, rect, m, System.Drawing.Drawing2D.WarpMode.Perspective, 0f);
 			}
 
 			// Draw the text.
